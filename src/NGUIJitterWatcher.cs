@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class NGUIJitterWatcher
+{
+	public UIRect uiRectToWatch;
+	public int jitterTimes;
+	public BookContent bookContent;
+	private Vector2 lastDimensions = default(Vector2);
+	private float lastJitterTime;
+
+	/// <summary>
+	/// Stores the content and rect to watch; no dimension or jitter tracking happens in this
+	/// constructor.
+	/// </summary>
+	public NGUIJitterWatcher(BookContent bookContent, UIRect uiRectToWatch)
+	{
+		this.bookContent = bookContent;
+		this.uiRectToWatch = uiRectToWatch;
+	}
+}
