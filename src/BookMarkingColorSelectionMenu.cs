@@ -62,7 +62,7 @@ public class BookMarkingColorSelectionMenu : BookTopSubMenu
         {
             GameObject g = Instantiate(colorButtonPrefab);
             g.transform.SetParent(colorButtonPrefab.transform.parent);
-            g.GetComponent<Image>().color = BookLayout.GetMarkingColor(i, additional:false);
+            g.GetComponent<Image>().color = BookLayout.GetMarkingColor(i, transparent:false);
             CoreUIButton b = g.GetComponent<CoreUIButton>();
             // The loop index is copied per iteration and passed as the callback value, which
             // ColorButtonClick casts back to int.

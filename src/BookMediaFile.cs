@@ -38,8 +38,7 @@ public class BookMediaFile
 
 	public static BookMediaFile GetMediaFile(BookMediaFileType mediaType, string fileName)
 	{
-		// The lookup compares against an empty name, not the fileName argument.
-		string mediaFileName = string.Empty;
+		string mediaFileName = fileName;
 		foreach (BookMediaFile allMediaFile in allMediaFiles)
 		{
 			if (allMediaFile.mediaType == mediaType && allMediaFile.fileName == mediaFileName)
@@ -58,8 +57,16 @@ public class BookMediaFile
 		}
 	}
 
+	/// <summary>
+	/// Reads the file from streamingAssetsPath into picture, then runs ImageLoadingCallback.
+	/// </summary>
 	public void UpdateContent()
 	{
+		_loading = true;
+		WWW www = new WWW("file://" + Application.streamingAssetsPath + "/" + fileName);
+		fileSize = www.bytes.Length;
+		www.LoadImageIntoTexture(picture);
+		ImageLoadingCallback(picture, www);
 	}
 
 	/// <summary>

@@ -140,7 +140,7 @@ public class CoreUIOptionsMenu
 
     static Sprite GetSoundIcon()
     {
-        return CoreBasePrefs.soundMuted ? CoreUIDesign.GetSprite(CoreUISpriteType.ICON_SOUND_OFF) : CoreUIDesign.GetSprite(CoreUISpriteType.ICON_SOUND_OFF);
+        return CoreBasePrefs.soundMuted ? CoreUIDesign.GetSprite(CoreUISpriteType.ICON_SOUND_OFF) : CoreUIDesign.GetSprite(CoreUISpriteType.ICON_SOUND_ON);
     }
 
     static Sprite GetLanguageIcon()

@@ -17,4 +17,22 @@ public class NGUIJitterWatcher
 		this.bookContent = bookContent;
 		this.uiRectToWatch = uiRectToWatch;
 	}
+
+	/// <summary>
+	/// Counts a change of the watched rect's dimensions as jitter when it comes under a second
+	/// after the last change.
+	/// </summary>
+	public void CheckForJitter()
+	{
+		Vector2 dimensions = BookInteractionElement.GetDimensions(uiRectToWatch);
+		if (dimensions != lastDimensions)
+		{
+			lastDimensions = dimensions;
+			if (Time.time - lastJitterTime < 1f)
+			{
+				jitterTimes++;
+			}
+			lastJitterTime = Time.time;
+		}
+	}
 }

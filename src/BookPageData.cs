@@ -1,0 +1,4 @@
+public class BookPageData
+{
+    public bool isChapterOpener;
+}

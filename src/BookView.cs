@@ -1,0 +1,8 @@
+public enum BookView
+{
+    ChapterView,
+    PageView,
+    Inner_Content,
+    Sketch,
+    Marking
+}

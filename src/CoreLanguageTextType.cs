@@ -1,0 +1,5 @@
+public enum CoreLanguageTextType
+{
+    NORMAL,
+    LOCALIZED
+}

@@ -1,0 +1,7 @@
+public class CoreSceneLink
+{
+    public string sceneName;
+    public string titleOrGuid;
+    public CoreSceneLink leftNeighbour;
+    public CoreSceneLink rightNeighbour;
+}
