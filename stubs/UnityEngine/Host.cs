@@ -67,6 +67,17 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { scene.Add(go); }
 
+        internal static T[] FindAll<T>() where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in scene)
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components) if (c is T t) found.Add(t);
+            }
+            return found.ToArray();
+        }
+
         internal static void Send(Component target, string message)
         {
             string key = target.GetType().FullName + "." + message;

@@ -24,6 +24,9 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return Host.Clone(original); }
 
+        /// <summary>The active components of that type in the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object { return Host.FindAll<T>(); }
+
         /// <summary>Runs OnDestroy and removes the object once the current frame ends.</summary>
         public static void Destroy(Object obj) { Host.Destroy(obj, false); }
 
