@@ -9,7 +9,7 @@ public class CoreLanguageTextInfo
     static Dictionary<string, string[]> texts;
 
     public CoreLanguageTextType type;
-    public string titleOrGuid;
+    string titleOrGuid;
     /// <summary>
     /// Guid of the article the text links to, or null.
     /// </summary>
