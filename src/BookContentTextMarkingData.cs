@@ -15,7 +15,7 @@ public class BookContentTextMarkingData
     public void ApplyChanges()
     {
         UnityEngine.Color c = BookLayout.GetMarkingColor(color, false);
-        string hex = ((int)(c.r * 255f)).ToString("X2") + ((int)(c.g * 255f)).ToString("X2") + ((int)(c.b * 255f)).ToString("X2");
+        string hex = Hex(c.r) + Hex(c.g) + Hex(c.b);
         int index = textData.text.IndexOf(text, System.StringComparison.Ordinal);
         string shown = textData.text;
         if (index >= 0)
@@ -23,5 +23,10 @@ public class BookContentTextMarkingData
             shown = shown.Substring(0, index) + "[" + hex + "]" + text + "[-]" + shown.Substring(index + text.Length);
         }
         textData.label.text = shown;
+    }
+
+    static string Hex(float channel)
+    {
+        return UnityEngine.Mathf.RoundToInt(channel * 255f).ToString("X2");
     }
 }

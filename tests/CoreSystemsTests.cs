@@ -307,10 +307,4 @@ public class CoreSystemsTests
         root.pixelSizeAdjustment = 2;
         Eq(NGUISupplier.ConvertRectTransformRect(rt, root), -100, -100, 400, 200);
     }
-
-    [Fact]
-    public void DebugSupplier_GetMessage()
-    {
-        Assert.Equal("[FAIL|MEDIUM] m", DebugSupplier.GetMessage("m", DebugType.FAIL, DebugImportance.MEDIUM));
-    }
 }

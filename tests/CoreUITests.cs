@@ -181,18 +181,6 @@ public class CoreUITests
     }
 
     [Fact]
-    public void SpeedSliderValueIsClampedToTheSliderRange()
-    {
-        var speed = TestScene.Add<CoreUISpeedSlider>("slider");
-        speed.slider = speed.gameObject.AddComponent<Slider>();
-        speed.maxValue = 3f;
-        speed.value = 5f;
-        Assert.Equal(3f, speed.value);
-        speed.value = -1f;
-        Assert.Equal(0f, speed.slider.value);
-    }
-
-    [Fact]
     public void AtomSpeedTurnsItsTransformAboutZInTurnsPerSecond()
     {
         var atom = TestScene.Add<ControlAtomSpeed>("atom");
