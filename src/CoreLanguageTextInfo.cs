@@ -10,6 +10,7 @@ public class CoreLanguageTextInfo
 
     public CoreLanguageTextType type;
     string titleOrGuid;
+    string[] row;
     /// <summary>
     /// Guid of the article the text links to, or null.
     /// </summary>
@@ -18,7 +19,7 @@ public class CoreLanguageTextInfo
     public CoreLanguageTextInfo(string titleOrGuid)
     {
         this.titleOrGuid = titleOrGuid;
-        string[] row = GetRow(titleOrGuid);
+        row = GetRow(titleOrGuid);
         type = row != null ? CoreLanguageTextType.LOCALIZED : CoreLanguageTextType.NORMAL;
         if (row != null && row[1].Length > 0)
         {
@@ -33,7 +34,6 @@ public class CoreLanguageTextInfo
     {
         get
         {
-            string[] row = GetRow(titleOrGuid);
             if (row == null)
             {
                 return titleOrGuid;

@@ -91,27 +91,18 @@ public class InteractionTests
     }
 
     [Fact]
-    public void PinchPastThresholdGoesFullscreen()
+    public void PinchReleasedPastThresholdGoesFullscreenElseBack()
     {
-        BookContent c = Make<BookContent>("c");
-        c.zoomPossible = true;
-        Assert.Equal(new float[] { 480, 560, 600 }, Pinch(c, 240, 280, 300));
-        Press(c, 0, false);
-        Host.RunFrame(31);
-        Assert.True(c.IsFullscreen());
-        Assert.Equal(new Vector2(1920, 1080), BookInteractionElement.GetDimensions(c.GetUIRect()));
-    }
-
-    [Fact]
-    public void PinchBelowThresholdGoesBack()
-    {
-        BookContent c = Make<BookContent>("c");
-        c.zoomPossible = true;
-        Assert.Equal(460, Pinch(c, 230)[0]);
-        Press(c, 0, false);
-        Host.RunFrame(31);
-        Assert.False(c.IsFullscreen());
-        Assert.Equal(new Vector2(400, 300), BookInteractionElement.GetDimensions(c.GetUIRect()));
+        foreach (var (spreads, widths, full) in new[] { (new float[] { 240, 280, 300 }, new float[] { 480, 560, 600 }, true), (new float[] { 230 }, new float[] { 460 }, false) })
+        {
+            BookContent c = Make<BookContent>("c");
+            c.zoomPossible = true;
+            Assert.Equal(widths, Pinch(c, spreads));
+            Press(c, 0, false);
+            Host.RunFrame(31);
+            Assert.Equal(full, c.IsFullscreen());
+            Assert.Equal(full ? new Vector2(1920, 1080) : new Vector2(400, 300), BookInteractionElement.GetDimensions(c.GetUIRect()));
+        }
     }
 
     [Fact]
