@@ -96,7 +96,7 @@ static class Program
         Atom(atom);
         Options();
         Book(burger, mainMenuButton, switcher, colorMenu, markingMenu, textData, content);
-        Interaction(content, canvas);
+        Interaction(content, canvas, burger, mainMenuButton);
         Statics(canvas);
     }
 
@@ -280,7 +280,7 @@ static class Program
         Host.RunFrame(5);
     }
 
-    static void Interaction(BookContent content, RectTransform canvas)
+    static void Interaction(BookContent content, RectTransform canvas, BookBurgerMenu burger, BookMainMenuButton mainMenuButton)
     {
         UICamera.currentTouchID = -1;
         content.OnPress(true);
@@ -316,10 +316,13 @@ static class Program
         Host.RunFrame(10);
         Print("two fingers", "released past the threshold: animating, background " + (Exists<UIPanel>("FullscreenBackground(Clone)") ? "shown" : "none"));
         Host.RunFrame(30);
-        Print("two fingers", "fullscreen " + content.IsFullscreen() + ", size " + BookInteractionElement.GetDimensions(content.GetUIRect()));
-        content.GoUnFullscreen();
+        Print("two fingers", "fullscreen " + content.IsFullscreen() + ", size " + BookInteractionElement.GetDimensions(content.GetUIRect()) + ", view " + BookControl.currentView + ", innermost element " + BookInteractionElement.activeElementHierarchy[BookInteractionElement.activeElementHierarchy.Count - 1].name + ", main menu button over the BLACK background " + mainMenuButton.image.color);
+        BookBurgerMenu.Open();
+        Host.RunFrame(25);
+        Print("burger menu", "content view buttons: chapter " + Buttons(burger.chapterButton) + ", page " + Buttons(burger.pageButton) + ", content " + Buttons(burger.contentButton) + ", sketch " + Buttons(burger.sketchButton));
+        burger.pageButton.coreUIButton.OnClick();
         Host.RunFrame(40);
-        Print("two fingers", "GoUnFullscreen: fullscreen " + content.IsFullscreen() + ", size " + BookInteractionElement.GetDimensions(content.GetUIRect()) + ", background " + (Exists<UIPanel>("FullscreenBackground(Clone)") ? "shown" : "gone"));
+        Print("two fingers", "page button: view " + BookControl.currentView + ", elements in the hierarchy " + BookInteractionElement.activeElementHierarchy.Count + ", fullscreen " + content.IsFullscreen() + ", size " + BookInteractionElement.GetDimensions(content.GetUIRect()) + ", background " + (Exists<UIPanel>("FullscreenBackground(Clone)") ? "shown" : "gone"));
         content.GoFullscreen(true);
         Print("two fingers", "GoFullscreen(noAnimation): fullscreen " + content.IsFullscreen());
         content.GoUnFullscreen(true);

@@ -867,6 +867,11 @@ public class BookInteractionElement : MonoBehaviour
             currentZoomAniTime = 1f;
             aniZoomToFullScreen = false;
             isFullScreen = true;
+            if (!activeElementHierarchy.Contains(this))
+            {
+                activeElementHierarchy.Add(this);
+            }
+            BookControl.SetView(BookView.Inner_Content);
             interactionPossible = true;
             zoomingElement = null;
 

@@ -234,17 +234,33 @@ public class BookTests : IDisposable
 		BookMainMenuButton.interactable = true;
 		var b = MainButton();
 		var page = Add<BookPageView>();
+		Add<BookMenuSystem>();
 		var content = Add<UIWidget>().gameObject.AddComponent<BookContent>();
-		BookInteractionElement.activeElementHierarchy.Add(content);
 		Color Shown(BookView view) { BookControl.currentView = view; Host.RunFrame(20); return b.image.color; }
 		Equal(Color.white, Shown(BookView.ChapterView));
 		Equal(Color.black, Shown(BookView.PageView));
 		page.pageData.isChapterOpener = true;
 		Equal(Color.white, Shown(BookView.PageView));
 		content.backgroundType = Bg.BLACK;
-		Equal(Color.white, Shown(BookView.Inner_Content));
+		content.GoFullscreen(true);
+		Equal(Color.white, Shown(BookControl.currentView));
 		content.backgroundType = Bg.WHITE;
-		Equal(Color.black, Shown(BookView.Inner_Content));
+		Equal(Color.black, Shown(BookControl.currentView));
+	}
+
+	[Fact]
+	public void PageButtonTakesTheContentOutOfFullscreen()
+	{
+		Build();
+		var content = Add<UIWidget>(page0).gameObject.AddComponent<BookContent>();
+		content.GoFullscreen(true);
+		OpenFully();
+		Equal("iih", Look(menu.chapterButton) + Look(menu.pageButton) + Look(menu.contentButton));
+		Click(menu.pageButton);
+		Host.RunFrame(31);
+		False(content.IsFullscreen());
+		Equal(BookView.PageView, BookControl.currentView);
+		Empty(BookInteractionElement.activeElementHierarchy);
 	}
 
 	[Fact]

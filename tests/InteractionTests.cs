@@ -93,7 +93,7 @@ public class InteractionTests
     [Fact]
     public void PinchReleasedPastThresholdGoesFullscreenElseBack()
     {
-        foreach (var (spreads, widths, full) in new[] { (new float[] { 240, 280, 300 }, new float[] { 480, 560, 600 }, true), (new float[] { 230 }, new float[] { 460 }, false) })
+        foreach (var (spreads, widths, full) in new[] { (new float[] { 230 }, new float[] { 460 }, false), (new float[] { 240, 280, 300 }, new float[] { 480, 560, 600 }, true) })
         {
             BookContent c = Make<BookContent>("c");
             c.zoomPossible = true;
@@ -102,6 +102,8 @@ public class InteractionTests
             Host.RunFrame(31);
             Assert.Equal(full, c.IsFullscreen());
             Assert.Equal(full ? new Vector2(1920, 1080) : new Vector2(400, 300), BookInteractionElement.GetDimensions(c.GetUIRect()));
+            Assert.Equal(full ? BookView.Inner_Content : BookView.ChapterView, BookControl.currentView);
+            Assert.Equal(full ? new[] { c } : new BookContent[0], BookInteractionElement.activeElementHierarchy);
         }
     }
 
@@ -130,6 +132,8 @@ public class InteractionTests
         Assert.True(c.IsFullscreen());
         Assert.Equal(new Vector2(1920, 1080), BookInteractionElement.GetDimensions(c.GetUIRect()));
         Assert.Equal(Vector3.zero, c.transform.position);
+        Assert.Equal(BookView.Inner_Content, BookControl.currentView);
+        Assert.Same(c, BookInteractionElement.activeElementHierarchy[0]);
         c.GoUnFullscreen(true);
         Assert.False(c.IsFullscreen());
         Assert.Equal(new Vector2(400, 300), BookInteractionElement.GetDimensions(c.GetUIRect()));

@@ -34,12 +34,12 @@ namespace UnityEngine
                     if (!b.started && IsLive(b))
                     {
                         b.started = true;
-                        Send(b, "Start");
+                        Run(b, "Start");
                     }
                 }
                 foreach (Behaviour b in live)
                 {
-                    if (b.started && IsLive(b)) Send(b, "Update");
+                    if (b.started && IsLive(b)) Run(b, "Update");
                 }
                 foreach (GameObject go in pendingDestroy.ToArray()) DestroyNow(go);
                 pendingDestroy.Clear();
@@ -76,6 +76,20 @@ namespace UnityEngine
                 foreach (Component c in go.components) if (c is T t) found.Add(t);
             }
             return found.ToArray();
+        }
+
+        /// <summary>As in Unity, an exception in a script's Start or Update is logged and the frame
+        /// goes on.</summary>
+        static void Run(Behaviour b, string message)
+        {
+            try
+            {
+                Send(b, message);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Exception in " + b.GetType().Name + "." + message + ": " + e.GetType().Name + ": " + e.Message);
+            }
         }
 
         internal static void Send(Component target, string message)
