@@ -324,9 +324,9 @@ static class Program
         Host.RunFrame(40);
         Print("two fingers", "page button: view " + BookControl.currentView + ", elements in the hierarchy " + BookInteractionElement.activeElementHierarchy.Count + ", fullscreen " + content.IsFullscreen() + ", size " + BookInteractionElement.GetDimensions(content.GetUIRect()) + ", background " + (Exists<UIPanel>("FullscreenBackground(Clone)") ? "shown" : "gone"));
         content.GoFullscreen(true);
-        Print("two fingers", "GoFullscreen(noAnimation): fullscreen " + content.IsFullscreen());
+        Print("two fingers", "GoFullscreen(noAnimation): fullscreen " + content.IsFullscreen() + ", view " + BookControl.currentView);
         content.GoUnFullscreen(true);
-        Print("two fingers", "GoUnFullscreen(noAnimation): fullscreen " + content.IsFullscreen());
+        Print("two fingers", "GoUnFullscreen(noAnimation): fullscreen " + content.IsFullscreen() + ", view " + BookControl.currentView);
         NGUIJitterWatcher watcher = new NGUIJitterWatcher(content, content.GetUIRect());
         watcher.CheckForJitter();
         content.SetDimenstions(new Vector2(402f, 300f));
