@@ -321,7 +321,9 @@ static class Program
         Host.RunFrame(25);
         Print("burger menu", "content view buttons: chapter " + Buttons(burger.chapterButton) + ", page " + Buttons(burger.pageButton) + ", content " + Buttons(burger.contentButton) + ", sketch " + Buttons(burger.sketchButton));
         burger.pageButton.coreUIButton.OnClick();
-        Host.RunFrame(40);
+        Host.RunFrame(10);
+        Print("two fingers", "page button, zooming back: view " + BookControl.currentView + ", main menu button over the " + BookInteractionElement.GetCurrentBackgroundType() + " background " + mainMenuButton.image.color);
+        Host.RunFrame(30);
         Print("two fingers", "page button: view " + BookControl.currentView + ", elements in the hierarchy " + BookInteractionElement.activeElementHierarchy.Count + ", fullscreen " + content.IsFullscreen() + ", size " + BookInteractionElement.GetDimensions(content.GetUIRect()) + ", background " + (Exists<UIPanel>("FullscreenBackground(Clone)") ? "shown" : "gone"));
         content.GoFullscreen(true);
         Print("two fingers", "GoFullscreen(noAnimation): fullscreen " + content.IsFullscreen() + ", view " + BookControl.currentView);

@@ -651,11 +651,6 @@ public class BookInteractionElement : MonoBehaviour
         {
             BookMenuSystem.instance.CloseAllMenus(noAnimation);
 
-            if (activeElementHierarchy.Contains(this))
-            {
-                activeElementHierarchy.Remove(this);
-            }
-
             zoomingElement = this;
 
             StartZoomAni();

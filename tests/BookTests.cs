@@ -256,8 +256,11 @@ public class BookTests : IDisposable
 		content.GoFullscreen(true);
 		OpenFully();
 		Equal("iih", Look(menu.chapterButton) + Look(menu.pageButton) + Look(menu.contentButton));
+		content.backgroundType = Bg.BLACK;
 		Click(menu.pageButton);
-		Host.RunFrame(31);
+		Host.RunFrame(10);
+		Equal(Bg.BLACK, BookInteractionElement.GetCurrentBackgroundType());
+		Host.RunFrame(21);
 		False(content.IsFullscreen());
 		Equal(BookView.PageView, BookControl.currentView);
 		Empty(BookInteractionElement.activeElementHierarchy);
