@@ -25,7 +25,7 @@ public class AtomControlBase : MonoBehaviour {
     protected virtual void  PlayPauseButtonCallback (){
         isPlaying = !isPlaying;
         playPauseButton.isActive = isPlaying;
-        if (speedController.speed > 0f) {
+        if (!isPlaying) {
             speedController.speed = 0f;
         } else {
             speedController.speed = speed;

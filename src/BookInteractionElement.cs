@@ -848,7 +848,7 @@ public class BookInteractionElement : MonoBehaviour
         Vector2 newDimensions = zoomAniStartDimension * (1f - smoothPercent);
         newDimensions += new Vector2(UIDisplayInfo.screenWidth, UIDisplayInfo.screenHeight) * (smoothPercent);
 
-        Vector2 newPanelCenter = origPanelCenter * (1f - smoothPercent);
+        Vector2 newPanelCenter = zoomAniStartPanelCenter * (1f - smoothPercent);
 
         // Fullscreen is centred at the world origin, so the position shrinks toward zero.
         transform.position = zoomAniStartPosition * (1f - smoothPercent);

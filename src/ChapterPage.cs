@@ -17,6 +17,12 @@ public class ChapterPage : MonoBehaviour
 		CoreEventSystem.AddEventListener("UIScreenEvent_resolutionChange", ResolutionChangeCallFunction);
 	}
 
+	private void OnDestroy()
+	{
+		chapterPages.Remove(this);
+		CoreEventSystem.RemoveEventListener("UIScreenEvent_resolutionChange", ResolutionChangeCallFunction, true);
+	}
+
 	private void ResolutionChangeCallFunction(CoreEvent e)
 	{
 		// Assumes the event is a UIScreenEvent; any other type makes this null.

@@ -72,6 +72,7 @@ public class CoreUINavigator : CoreUIObject
         }
         else
         {
+            textInfo = null;
             textSetter.SetNormalText(string.Empty);
         }
 

@@ -306,6 +306,8 @@ public class CoreUIObject : MonoBehaviour
 					firstFullVisible = true;
 				}
 			}
+			// The fade starts only when the pre-delay has gone.
+			else openingTimer.Reset();
         }
         else if (closing)
         {
@@ -321,6 +323,7 @@ public class CoreUIObject : MonoBehaviour
 					Destroy(gameObject);
 				}
 			}
+			else closingTimer.Reset();
         }
         else if (hiding)
         {
@@ -356,6 +359,7 @@ public class CoreUIObject : MonoBehaviour
                     }
 				}
 			}
+			else hidingTimer.Reset();
         }
     }
 }

@@ -171,7 +171,7 @@ public class CoreUIOptionsMenu
 
     static void NewsCallFunction(object o)
     {
-        if (CoreUINewsInfoboxContent.instance != null)
+        if (CoreUINewsInfoboxContent.instance != null && CoreUIMainInfoboxContent.instance != null)
         {
             CoreUIMainInfoboxContent.instance.ShowArticleContent();
         }
@@ -179,7 +179,7 @@ public class CoreUIOptionsMenu
     }
     static void UpdateCallFunction(object o)
     {
-        if (CoreUINewsInfoboxContent.instance != null)
+        if (CoreUINewsInfoboxContent.instance != null && CoreUIMainInfoboxContent.instance != null)
         {
             CoreUIMainInfoboxContent.instance.ShowArticleContent();
         }

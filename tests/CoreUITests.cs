@@ -111,15 +111,15 @@ public class CoreUITests
         Assert.NotNull(CoreUIObject.GetObjectById(null));
         Assert.Null(CoreUINewsInfoboxContent.instance);
         Call("news");
-        Assert.NotNull(CoreUINewsInfoboxContent.instance.GetComponent<CoreUIObject>());
+        var first = CoreUINewsInfoboxContent.instance;
+        Assert.NotNull(first.GetComponent<CoreUIObject>());
+        Call("news");
+        Assert.NotSame(first, CoreUINewsInfoboxContent.instance);
     }
 
     [Fact]
     public void UpdateEntryReportsAnAvailableUpdateAfterNewsWasOpened()
     {
-        var main = TestScene.Add<CoreUIMainInfoboxContent>("main");
-        main.textSetter = TestScene.Add<CoreUITextSetter>("text");
-        main.textSetter.textField = main.textSetter.gameObject.AddComponent<Text>();
         CoreUIOptionsMenu.Init();
         Call("news");
         Assert.Contains("Update available: 2.0.0", WithVersionFile("2.0.0", () => Call("update")));
