@@ -197,9 +197,8 @@ public class BookBurgerMenu : MonoBehaviour
 		if (hidingContent != null)
 		{
 			// The old panel is reset to rest before being animated out.
-			RectTransform rectTransform = hidingContent;
-			Vector2 vector = (hidingContent.offsetMin = Vector2.zero);
-			rectTransform.offsetMax = vector;
+			hidingContent.offsetMin = Vector2.zero;
+			hidingContent.offsetMax = Vector2.zero;
 		}
 		currentContent = GetContentBySubState(newSubState);
 		// Both panels stay active during a slide; the old one is hidden when the slide ends.
@@ -213,27 +212,24 @@ public class BookBurgerMenu : MonoBehaviour
 				hidingContent.gameObject.SetActive(false);
 			}
 			currentContent.gameObject.SetActive(true);
-			RectTransform rectTransform3 = currentContent;
-			Vector2 vector3 = (currentContent.offsetMin = Vector2.zero);
-			rectTransform3.offsetMax = vector3;
+			currentContent.offsetMin = Vector2.zero;
+			currentContent.offsetMax = Vector2.zero;
 			break;
 		}
 		case StateChange.GoalFromLeft:
 		{
-			RectTransform rectTransform4 = currentContent;
 			// The new panel starts one width off to the left, or to the right in the next case,
 			// and Update slides it to zero.
-			Vector2 vector4 = Vector2.left * currentContent.rect.width;
-			currentContent.offsetMin = vector4;
-			rectTransform4.offsetMax = vector4;
+			Vector2 offset = Vector2.left * currentContent.rect.width;
+			currentContent.offsetMin = offset;
+			currentContent.offsetMax = offset;
 			break;
 		}
 		case StateChange.GoalFromRight:
 		{
-			RectTransform rectTransform2 = currentContent;
-			Vector2 vector2 = Vector2.right * currentContent.rect.width;
-			currentContent.offsetMin = vector2;
-			rectTransform2.offsetMax = vector2;
+			Vector2 offset = Vector2.right * currentContent.rect.width;
+			currentContent.offsetMin = offset;
+			currentContent.offsetMax = offset;
 			break;
 		}
 		}
@@ -251,25 +247,22 @@ public class BookBurgerMenu : MonoBehaviour
 		languageButton.coreUIButton.callbackFunction = ButtonLanguage;
 		shareButton.coreUIButton.callbackFunction = ButtonShare;
 		quitButton.coreUIButton.callbackFunction = ButtonQuit;
-		BookBurgerMenuButton[] array = backButtons;
-		foreach (BookBurgerMenuButton bookBurgerMenuButton in array)
+		foreach (BookBurgerMenuButton backButton in backButtons)
 		{
-			bookBurgerMenuButton.coreUIButton.callbackFunction = ButtonBack;
+			backButton.coreUIButton.callbackFunction = ButtonBack;
 		}
 	}
 
 	private void UpdateButtons()
 	{
-		GameObject[] array = markingBlock;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject markingObject in markingBlock)
 		{
 			// The copy-marking block only shows in marking view with a selected marking.
-			gameObject.SetActive(BookControl.currentView == BookView.Marking && BookTextData.currentMarking != null);
+			markingObject.SetActive(BookControl.currentView == BookView.Marking && BookTextData.currentMarking != null);
 		}
-		array = socialBlock;
-		foreach (GameObject gameObject2 in array)
+		foreach (GameObject socialObject in socialBlock)
 		{
-			gameObject2.SetActive(CoreBase.isMobile || BookControl.developerMode);
+			socialObject.SetActive(CoreBase.isMobile || BookControl.developerMode);
 		}
 		languageButton.visible = CoreLanguageSystem.supportedLanguages.Length > 1;
 		// Set takes two flags; in each view the button for the current view gets the second one.
@@ -378,27 +371,27 @@ public class BookBurgerMenu : MonoBehaviour
 
 	private void ButtonLanguage()
 	{
-		CoreLanguageInfo[] array = CoreLanguageSystem.supportedLanguages;
+		CoreLanguageInfo[] languages = CoreLanguageSystem.supportedLanguages;
 		// More than two languages open a list; one or two just cycle, so with two each press
 		// toggles.
-		if (array.Length > 2)
+		if (languages.Length > 2)
 		{
 			SetState(mainState, SubState.Language, StateChange.GoalFromRight);
 		}
-		else if (array.Length > 0)
+		else if (languages.Length > 0)
 		{
-			int num = -1;
-			for (int i = 0; i < array.Length; i++)
+			int index = -1;
+			for (int i = 0; i < languages.Length; i++)
 			{
-				if (array[i] == CoreLanguageSystem.currentLanguage)
+				if (languages[i] == CoreLanguageSystem.currentLanguage)
 				{
-					num = i;
+					index = i;
 					break;
 				}
 			}
-			// If the current language is not found, num is -1 and becomes 0, the first language.
-			num = (num + 1) % array.Length;
-			BookLanguageSystem.SetLanguage(array[num].id);
+			// If the current language is not found, index is -1 and becomes 0, the first language.
+			index = (index + 1) % languages.Length;
+			BookLanguageSystem.SetLanguage(languages[index].id);
 			BookControl.ReconstructBook(0);
 			// Turning the object off and on again restarts it after the book is rebuilt.
 			base.gameObject.SetActive(false);
@@ -472,10 +465,10 @@ public class BookBurgerMenu : MonoBehaviour
 	private void Update()
 	{
 		// The menu width is 0.66 of the screen height, kept as a fraction of the width. At
-		// 1920x1080 num is about 0.63, so the menu covers the right 37%.
-		float num = 1f - 0.66f * (float)Screen.height / (float)Screen.width;
-		mainRectTransform.anchorMin = Vector2.right * num;
-		outsideBackground.rectTransform.anchorMax = new Vector2(num, 1f);
+		// 1920x1080 menuLeftEdge is about 0.63, so the menu covers the right 37%.
+		float menuLeftEdge = 1f - 0.66f * Screen.height / Screen.width;
+		mainRectTransform.anchorMin = Vector2.right * menuLeftEdge;
+		outsideBackground.rectTransform.anchorMax = new Vector2(menuLeftEdge, 1f);
 		// Input is blocked while sliding or animating.
 		mainCanvasGroup.interactable = stateChange == StateChange.None && showingState == ShowingState.Open;
 		if (bookInteractableRequest > 0)
@@ -491,12 +484,10 @@ public class BookBurgerMenu : MonoBehaviour
 			// Unscaled time so the animation still runs when timeScale is 0; at 3 per second it
 			// takes about 0.33 s.
 			showingStateChangeTime = Mathf.MoveTowards(showingStateChangeTime, 1f, Time.unscaledDeltaTime * 3f);
-			float f = Transition.Calc(3, 0, showingStateChangeTime);
-			RectTransform rectTransform = mainRectTransform;
-			RectTransform rectTransform2 = mainRectTransform;
-			Vector2 offsetMin = Vector2.right * mainRectTransform.rect.width * ((showingState == ShowingState.Opening) ? (1f - f) : f);
-			rectTransform2.offsetMin = offsetMin;
-			rectTransform.offsetMax = offsetMin;
+			float showingProgress = Transition.Calc((int)CoreTransition.InOut_Cubic, (int)CoreTransition.Linear, showingStateChangeTime);
+			Vector2 offset = Vector2.right * mainRectTransform.rect.width * ((showingState == ShowingState.Opening) ? (1f - showingProgress) : showingProgress);
+			mainRectTransform.offsetMin = offset;
+			mainRectTransform.offsetMax = offset;
 			outsideBackground.rectTransform.offsetMax = mainRectTransform.offsetMin;
 			// Close only ends once the interactable release has happened, so hiding never comes
 			// before unblocking.
@@ -517,26 +508,22 @@ public class BookBurgerMenu : MonoBehaviour
 		}
 		else
 		{
-			RectTransform rectTransform3 = mainRectTransform;
-			Vector2 vector = (mainRectTransform.offsetMin = Vector2.zero);
-			rectTransform3.offsetMax = vector;
+			mainRectTransform.offsetMin = Vector2.zero;
+			mainRectTransform.offsetMax = Vector2.zero;
 			outsideBackground.rectTransform.offsetMax = mainRectTransform.offsetMin;
 		}
 		if (stateChange != StateChange.None)
 		{
 			stateChangeTime = Mathf.MoveTowards(stateChangeTime, 1f, Time.unscaledDeltaTime * 3f);
-			float f2 = Transition.Calc(3, 0, stateChangeTime);
-			RectTransform rectTransform4 = hidingContent;
-			RectTransform rectTransform5 = hidingContent;
+			float slideProgress = Transition.Calc((int)CoreTransition.InOut_Cubic, (int)CoreTransition.Linear, stateChangeTime);
 			// Old panel exits right when the new one comes from the left, and the reverse; both
 			// use the old panel's width.
-			Vector2 offsetMin2 = ((stateChange == StateChange.GoalFromLeft) ? Vector2.right : Vector2.left) * hidingContent.rect.width * f2;
-			rectTransform5.offsetMin = offsetMin2;
-			rectTransform4.offsetMax = offsetMin2;
-			RectTransform rectTransform6 = currentContent;
-			Vector2 offsetMax = ((stateChange == StateChange.GoalFromLeft) ? Vector2.left : Vector2.right) * hidingContent.rect.width * (1f - f2);
-			currentContent.offsetMax = offsetMax;
-			rectTransform6.offsetMin = offsetMax;
+			Vector2 hidingOffset = ((stateChange == StateChange.GoalFromLeft) ? Vector2.right : Vector2.left) * hidingContent.rect.width * slideProgress;
+			hidingContent.offsetMin = hidingOffset;
+			hidingContent.offsetMax = hidingOffset;
+			Vector2 currentOffset = ((stateChange == StateChange.GoalFromLeft) ? Vector2.left : Vector2.right) * hidingContent.rect.width * (1f - slideProgress);
+			currentContent.offsetMax = currentOffset;
+			currentContent.offsetMin = currentOffset;
 			if (stateChangeTime == 1f)
 			{
 				hidingContent.gameObject.SetActive(false);
