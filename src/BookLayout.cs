@@ -133,91 +133,91 @@ public class BookLayout
 	public static void SetUILabelFont(UILabel uiLabel, BookFontType type)
 	{
 		Font trueTypeFont = font_verdana_normal;
-		float num = 20f;
-		Vector2 vector = Vector2.zero;
+		float fontSize = 20f;
+		Vector2 spacing = Vector2.zero;
 		switch (type)
 		{
 		case BookFontType.MAIN_TEXT:
-			num = 16f * TextSizeFactor(1f);
-			vector = new Vector2(0f, 6f) * TextSizeFactor(1f);
+			fontSize = 16f * TextSizeFactor(1f);
+			spacing = new Vector2(0f, 6f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_normal;
 			break;
 		case BookFontType.HEADLINE:
-			num = 25f * TextSizeFactor(1f);
-			vector = new Vector2(0f, 0f) * TextSizeFactor(1f);
+			fontSize = 25f * TextSizeFactor(1f);
+			spacing = new Vector2(0f, 0f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_bold;
 			break;
 		case BookFontType.CELL_CONTENT_DESCRIPTION:
-			num = 14f * TextSizeFactor(1f);
-			vector = new Vector2(0f, 4f) * TextSizeFactor(1f);
+			fontSize = 14f * TextSizeFactor(1f);
+			spacing = new Vector2(0f, 4f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_italic;
 			break;
 		case BookFontType.CONTENT_DESCRIPTION_TOP:
-			num = 16f * TextSizeFactor(1f);
-			vector = new Vector2(0f, 0f) * TextSizeFactor(1f);
+			fontSize = 16f * TextSizeFactor(1f);
+			spacing = new Vector2(0f, 0f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_normal;
 			break;
 		case BookFontType.CONTENT_DESCRIPTION_BOTTOM:
-			num = 16f * TextSizeFactor(1f);
-			vector = new Vector2(0f, 0f) * TextSizeFactor(1f);
+			fontSize = 16f * TextSizeFactor(1f);
+			spacing = new Vector2(0f, 0f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_normal;
 			break;
 		case BookFontType.TOOLBAR_TITLE:
-			num = 20f * TextSizeFactor(1f);
-			vector = new Vector2(0f, 0f) * TextSizeFactor(1f);
+			fontSize = 20f * TextSizeFactor(1f);
+			spacing = new Vector2(0f, 0f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_bold;
 			break;
 		case BookFontType.CHAPTER_HEAD_LABEL:
-			num = 20f * TextSizeFactor(1f);
-			vector = new Vector2(0f, 0f) * TextSizeFactor(1f);
+			fontSize = 20f * TextSizeFactor(1f);
+			spacing = new Vector2(0f, 0f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_bold;
 			break;
 		case BookFontType.CHAPTER_HEAD_TITLE:
 			// Large titles use a 0.4 stretch so user text scaling enlarges them less than body
 			// text.
-			num = 65f * TextSizeFactor(0.4f);
-			vector = new Vector2(0f, 0f) * TextSizeFactor(0.4f);
+			fontSize = 65f * TextSizeFactor(0.4f);
+			spacing = new Vector2(0f, 0f) * TextSizeFactor(0.4f);
 			trueTypeFont = font_verdana_bold;
 			break;
 		case BookFontType.CHAPTER_SECTION_LIST:
-			num = 19f * TextSizeFactor(1f);
-			vector = new Vector2(0f, 0f) * TextSizeFactor(1f);
+			fontSize = 19f * TextSizeFactor(1f);
+			spacing = new Vector2(0f, 0f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_normal;
 			break;
 		case BookFontType.SECTION_HEAD_LABEL:
-			num = 16f * TextSizeFactor(1f);
-			vector = new Vector2(1f, 4f) * TextSizeFactor(1f);
+			fontSize = 16f * TextSizeFactor(1f);
+			spacing = new Vector2(1f, 4f) * TextSizeFactor(1f);
 			trueTypeFont = font_verdana_bold;
 			break;
 		case BookFontType.SECTION_HEAD_TITLE:
-			num = 36f * TextSizeFactor(0.4f);
-			vector = new Vector2(0f, 1f) * TextSizeFactor(0.4f);
+			fontSize = 36f * TextSizeFactor(0.4f);
+			spacing = new Vector2(0f, 1f) * TextSizeFactor(0.4f);
 			trueTypeFont = font_verdana_bold;
 			break;
 		case BookFontType.PAGE_NUMBER:
-			num = 16f * TextSizeFactor(0.6f);
+			fontSize = 16f * TextSizeFactor(0.6f);
 			// Page number spacing is not scaled by the text multiplier, unlike the other types.
-			vector = new Vector2(0f, 8f);
+			spacing = new Vector2(0f, 8f);
 			trueTypeFont = font_verdana_normal;
 			break;
 		}
 		// Floor: on mobile at 320 dpi the factor is 0.8, so no label goes below 12.8 at multiplier
 		// 1.
-		float num2 = 16f * TextSizeFactor(1f) * physicalFontSizeFactor;
-		if (num < num2)
+		float minimumFontSize = 16f * TextSizeFactor(1f) * physicalFontSizeFactor;
+		if (fontSize < minimumFontSize)
 		{
-			num = num2;
+			fontSize = minimumFontSize;
 		}
 		// -1 marks no ceiling; only mobile sets one in Init.
 		if (maxPhysicalFontSize != -1f)
 		{
-			num = Mathf.Min(num, maxPhysicalFontSize);
+			fontSize = Mathf.Min(fontSize, maxPhysicalFontSize);
 		}
 		uiLabel.trueTypeFont = trueTypeFont;
 		// Truncated, not rounded: 12.8 becomes 12.
-		uiLabel.fontSize = (int)num;
-		uiLabel.spacingX = (int)vector.x;
-		uiLabel.spacingY = (int)vector.y;
+		uiLabel.fontSize = (int)fontSize;
+		uiLabel.spacingX = (int)spacing.x;
+		uiLabel.spacingY = (int)spacing.y;
 	}
 
 
@@ -252,7 +252,7 @@ public class BookLayout
 		if (CoreBase.isMobile)
 		{
 			// Example: 400 dpi gives a factor of 1.0, a 30 pt ceiling and a 45 minimum touch size.
-			physicalFontSizeFactor = 0.0025f * (float)Screen.dpi;
+			physicalFontSizeFactor = 0.0025f * Screen.dpi;
 			maxPhysicalFontSize = physicalFontSizeFactor * 30f;
 		}
 		else
