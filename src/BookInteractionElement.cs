@@ -533,7 +533,7 @@ public class BookInteractionElement : MonoBehaviour
 
         if (zoomContainer == null)
         {
-            zoomContainer = (Instantiate(ResourceSupplier.LoadGameObject("book_static/ZoomContainer")) as GameObject).transform;
+            zoomContainer = Instantiate(ResourceSupplier.LoadGameObject("book_static/ZoomContainer")).transform;
         }
 
         origParent = transform.parent;
@@ -558,7 +558,7 @@ public class BookInteractionElement : MonoBehaviour
         // element with it.
         transform.parent = zoomRotationAnchor;
 
-        GameObject shadow = (Instantiate(ResourceSupplier.LoadGameObject("book_static/TwoFingerZoomShadow")) as GameObject);
+        GameObject shadow = Instantiate(ResourceSupplier.LoadGameObject("book_static/TwoFingerZoomShadow"));
         shadow.transform.parent = zoomContainer;
         shadow.transform.position = transform.position;
         shadow.transform.localScale = transform.localScale;
@@ -779,7 +779,7 @@ public class BookInteractionElement : MonoBehaviour
                 currentZoomAniTime = Mathf.Min(1f, currentZoomAniTime + (Time.deltaTime / Time.timeScale) * BookLayout.zoomSwitchSpeed);
 
                 float overshoot = Transition.Calc((int)CoreTransition.Out_Expo, (int)CoreTransition.Out_Expo, currentZoomAniTime, 0, BookLayout.zoomSwitchOvershootSpring);
-                float normal = Transition.Calc((int)CoreTransition.Out_Back, 0, currentZoomAniTime, 0, BookLayout.zoomSwitchOvershootSpring);
+                float normal = Transition.Calc((int)CoreTransition.Out_Back, (int)CoreTransition.Linear, currentZoomAniTime, 0, BookLayout.zoomSwitchOvershootSpring);
                 // Blends from the expo curve to the back-out overshoot curve as the animation goes
                 // on.
                 overshoot = Mathf.Lerp(overshoot, normal, Transition.Calc((int)CoreTransition.Linear, (int)CoreTransition.Out_Expo, currentZoomAniTime));
@@ -814,7 +814,7 @@ public class BookInteractionElement : MonoBehaviour
                 {
                     if (GetBackgroundType() != BackgroundType.NONE)
                     {
-                        backgroundPanel = (Instantiate(ResourceSupplier.LoadGameObject("book_static/FullscreenBackground")) as GameObject).GetComponent<UIPanel>();
+                        backgroundPanel = Instantiate(ResourceSupplier.LoadGameObject("book_static/FullscreenBackground")).GetComponent<UIPanel>();
                         // While a zoom container exists the element's parent is the anchor or the
                         // container, so the background is placed under the original parent.
                         backgroundPanel.transform.parent = (zoomContainer != null) ? origParent : transform.parent;

@@ -33,7 +33,7 @@ public class BookLanguageSwitcher : MonoBehaviour
             int index = -1;
             for (int i = 0; i < infos.Length; ++i)
             {
-                if ((object)infos[i] == (object)CoreLanguageSystem.currentLanguage)
+                if (infos[i] == CoreLanguageSystem.currentLanguage)
                 {
                     index = i;
                     break;

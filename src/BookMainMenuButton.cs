@@ -28,9 +28,9 @@ public class BookMainMenuButton : MonoBehaviour
                 currentColor = lightSet;
                 break;
             case BookView.Inner_Content:
-                BookInteractionElement.BackgroundType playerPosCurrentBackgroundType = BookInteractionElement.GetCurrentBackgroundType();
+                BookInteractionElement.BackgroundType backgroundType = BookInteractionElement.GetCurrentBackgroundType();
 
-                currentColor = playerPosCurrentBackgroundType == BookInteractionElement.BackgroundType.BLACK ? lightSet : darkSet;
+                currentColor = backgroundType == BookInteractionElement.BackgroundType.BLACK ? lightSet : darkSet;
                 break;
             case BookView.PageView:
                 // Chapter opener pages get the light colour; other pages get the dark one.
@@ -48,7 +48,7 @@ public class BookMainMenuButton : MonoBehaviour
                 break;
         }
 
-        float value = Transition.Calc(2, 2, animTime);
+        float value = Transition.Calc((int)CoreTransition.Out_Cubic, (int)CoreTransition.Out_Cubic, animTime);
 
         // At value 0 the alpha is 0.25, at 1 it is the colour's own alpha.
         currentColor.a = Mathf.Lerp(0.25f, currentColor.a, value);

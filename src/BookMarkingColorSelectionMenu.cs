@@ -56,9 +56,9 @@ public class BookMarkingColorSelectionMenu : BookTopSubMenu
         // so the template itself never shows.
         colorButtonPrefab.SetActive(true);
 
-        colorButtons = new CoreUIButton[6];
+        colorButtons = new CoreUIButton[BookLayout.markingColorCount];
 
-        for(int i = 0; i < 6; i++)
+        for(int i = 0; i < BookLayout.markingColorCount; i++)
         {
             GameObject g = Instantiate(colorButtonPrefab);
             g.transform.SetParent(colorButtonPrefab.transform.parent);

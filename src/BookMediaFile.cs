@@ -30,23 +30,22 @@ public class BookMediaFile
 
 	public static void UpdateAllFiles()
 	{
-		foreach (BookMediaFile allMediaFile in allMediaFiles)
+		foreach (BookMediaFile mediaFile in allMediaFiles)
 		{
-			allMediaFile.UpdateContent();
+			mediaFile.UpdateContent();
 		}
 	}
 
 	public static BookMediaFile GetMediaFile(BookMediaFileType mediaType, string fileName)
 	{
-		string mediaFileName = fileName;
-		foreach (BookMediaFile allMediaFile in allMediaFiles)
+		foreach (BookMediaFile mediaFile in allMediaFiles)
 		{
-			if (allMediaFile.mediaType == mediaType && allMediaFile.fileName == mediaFileName)
+			if (mediaFile.mediaType == mediaType && mediaFile.fileName == fileName)
 			{
-				return allMediaFile;
+				return mediaFile;
 			}
 		}
-		return new BookMediaFile(mediaType, mediaFileName);
+		return new BookMediaFile(mediaType, fileName);
 	}
 
 	public bool loading
@@ -83,7 +82,7 @@ public class BookMediaFile
 			fileNotFound = true;
 			Texture2D iconNotFoundTexture = CoreUILayout.iconNotFoundTexture;
 			// Resize must precede SetPixels so the pixel count matches the icon.
-			picture.Resize(((Texture)iconNotFoundTexture).width, ((Texture)iconNotFoundTexture).height);
+			picture.Resize(iconNotFoundTexture.width, iconNotFoundTexture.height);
 			picture.SetPixels(iconNotFoundTexture.GetPixels());
 			picture.Apply();
 		}

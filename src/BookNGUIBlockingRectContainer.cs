@@ -12,14 +12,14 @@ public class BookNGUIBlockingRectContainer : MonoBehaviour
 	public static BookNGUIBlockingRect CreateBlockingRect(RectTransform rectTransform)
 	{
 		instance.prefab.SetActive(true);
-		GameObject gameObject = Object.Instantiate(instance.prefab);
-		gameObject.transform.SetParent(instance.prefab.transform.parent);
+		GameObject copy = Object.Instantiate(instance.prefab);
+		copy.transform.SetParent(instance.prefab.transform.parent);
 		// Reparenting can change the scale, so it is reset to one.
-		gameObject.transform.localScale = Vector3.one;
-		BookNGUIBlockingRect component = gameObject.GetComponent<BookNGUIBlockingRect>();
-		component.rectTransform = rectTransform;
+		copy.transform.localScale = Vector3.one;
+		BookNGUIBlockingRect blockingRect = copy.GetComponent<BookNGUIBlockingRect>();
+		blockingRect.rectTransform = rectTransform;
 		instance.prefab.SetActive(false);
-		return component;
+		return blockingRect;
 	}
 
 	private void Awake()

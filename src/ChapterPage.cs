@@ -26,7 +26,7 @@ public class ChapterPage : MonoBehaviour
 	private void ResolutionChangeCallFunction(CoreEvent e)
 	{
 		// Assumes the event is a UIScreenEvent; any other type makes this null.
-		UIScreenEvent uIScreenEvent = e as UIScreenEvent;
-		backgroundSprite.SetDimensions(uIScreenEvent.uiScreenWidth, uIScreenEvent.uiScreenHeight);
+		UIScreenEvent screenEvent = e as UIScreenEvent;
+		backgroundSprite.SetDimensions(screenEvent.uiScreenWidth, screenEvent.uiScreenHeight);
 	}
 }
