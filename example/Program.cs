@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Unity's part: builds one scene in code as the editor would (GameObjects, components and the
-/// fields the inspector sets), then runs frames and acts as a user, printing what each job did.
+/// fields the inspector sets), then runs frames and acts as a user, printing what each part did.
 /// </summary>
 static class Program
 {
@@ -390,9 +390,9 @@ static class Program
         return "left " + widget.leftAnchor.absolute + ", right " + widget.rightAnchor.absolute + ", bottom " + widget.bottomAnchor.absolute + ", top " + widget.topAnchor.absolute;
     }
 
-    static void Print(string job, string what)
+    static void Print(string part, string what)
     {
-        Console.WriteLine("[" + job + "] " + what);
+        Console.WriteLine("[" + part + "] " + what);
     }
 
     static BookBurgerMenu BurgerMenu(RectTransform canvas)
